@@ -215,6 +215,9 @@ public class pLocation : MonoBehaviour
         ourGames.gameObject.SetActive(true);
         ourGames.playAnim("aGamesShow", 1f);
 
+        // Touch scrolling stays off while the panel shows.
+        blockMouse = true;
+
         pMedia.media().playClick(gameObject);
     }
 

@@ -130,13 +130,32 @@ public static class Scenes
         }
     }
 
-    static GameObject block<T>(string name, GameObject parent, float x, float y, float z, Color color) where T : pBlock
+    public static GameObject block<T>(string name, GameObject parent, float x, float y, float z, Color color) where T : pBlock
     {
         GameObject b = obj(name, parent, x, y, z);
         b.AddComponent<BoxCollider>();
         b.AddComponent<Renderer>().material.color = color;
         b.AddComponent<T>();
         return b;
+    }
+
+    // A minion: child 0 its body, trace0 a prefab, minionA a probe with its own collider and Rigidbody.
+    public static T minion<T>(string name, float x, float y, float z) where T : pMinion
+    {
+        T minion = obj(name, null, x, y, z).AddComponent<T>();
+        minion.gameObject.AddComponent<Rigidbody>();
+        minion.gameObject.AddComponent<BoxCollider>();
+        obj("body", minion.gameObject).AddComponent<Renderer>().material.color = new Color(1, 0.5f, 0);
+        GameObject trace = obj("trace");
+        trace.transform.localScale = new Vector3(0.9f, 0.02f, 0.9f);
+        trace.AddComponent<Renderer>();
+        minion.trace0 = trace.AddComponent<pTrace>();
+        trace.prefab = true;
+        GameObject probe = obj("probe", null, x, y, z);
+        probe.AddComponent<BoxCollider>();
+        probe.AddComponent<Rigidbody>();
+        minion.minionA = probe.AddComponent<pMinionA>();
+        return minion;
     }
 
     public static void level(int num, string[] rows)
@@ -152,19 +171,7 @@ public static class Scenes
                 else if (rows[z][x] == 'E') block<pExit>("exit", level.gameObject, x, 0, z, new Color(0, 1, 0));
             }
 
-        pHero hero = obj("hero", null, 0, 1, 0).AddComponent<pHero>();
-        hero.gameObject.AddComponent<Rigidbody>();
-        hero.gameObject.AddComponent<BoxCollider>();
-        obj("body", hero.gameObject).AddComponent<Renderer>().material.color = new Color(1, 0.5f, 0);
-        GameObject trace = obj("trace");
-        trace.transform.localScale = new Vector3(0.9f, 0.02f, 0.9f);
-        trace.AddComponent<Renderer>();
-        hero.trace0 = trace.AddComponent<pTrace>();
-        trace.prefab = true;
-        GameObject probe = obj("probe", null, 0, 1, 0);
-        probe.AddComponent<BoxCollider>();
-        probe.AddComponent<Rigidbody>();
-        hero.minionA = probe.AddComponent<pMinionA>();
+        pHero hero = minion<pHero>("hero", 0, 1, 0);
 
         // Behind and above the hero, looking at it.
         Quaternion look = Quaternion.Euler(40, 45, 0);

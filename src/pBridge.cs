@@ -14,6 +14,8 @@ public class pBridge : pBlock {
         posTarget = transform.position;
         transform.position = posTarget - dir * 8;
         speed = minion.moveSpeed * xSpeedExtend;
+        // The first step is taken at once, so the minion finds the new segment ahead on its next step.
+        FixedUpdate();
     }
 
     void FixedUpdate() {

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,9 +11,14 @@ public static class Scenes
 {
     public const int levels = 5;
 
-    // The first level's layout: '#' a hard block, 'E' the exit; the hero starts above the first
-    // character; a column is x and a row is z.
+    // The first level's layout: '#' a hard block, 'E' the exit (and for other layouts 'I' ice, 'G'
+    // glass, 'M' magic, 'b' pGroundB); the hero starts above the first character; a column is x and
+    // a row is z.
     public static readonly string[] layout = { "#####", "    #", "    #", "    E" };
+
+    static readonly Dictionary<char, Type> kinds = new Dictionary<char, Type> {
+        { '#', typeof(pHard) }, { 'E', typeof(pExit) }, { 'I', typeof(pIce) }, { 'G', typeof(pGlass) },
+        { 'M', typeof(pMagic) }, { 'b', typeof(pGroundB) } };
 
     public static void register()
     {
@@ -130,13 +137,12 @@ public static class Scenes
         }
     }
 
-    public static GameObject block<T>(string name, GameObject parent, float x, float y, float z, Color color) where T : pBlock
+    public static void block(Type kind, GameObject parent, float x, float y, float z)
     {
-        GameObject b = obj(name, parent, x, y, z);
+        GameObject b = obj(kind.Name, parent, x, y, z);
         b.AddComponent<BoxCollider>();
-        b.AddComponent<Renderer>().material.color = color;
-        b.AddComponent<T>();
-        return b;
+        b.AddComponent<Renderer>().material.color = kind == typeof(pExit) ? new Color(0, 1, 0) : Color.white;
+        b.AddComponent(kind);
     }
 
     // A minion: child 0 its body, trace0 a prefab, minionA a probe with its own collider and Rigidbody.
@@ -166,10 +172,7 @@ public static class Scenes
         level.parentTraces = obj("traces");
         for (int z = 0; z < rows.Length; z++)
             for (int x = 0; x < rows[z].Length; x++)
-            {
-                if (rows[z][x] == '#') block<pHard>("block", level.gameObject, x, 0, z, Color.white);
-                else if (rows[z][x] == 'E') block<pExit>("exit", level.gameObject, x, 0, z, new Color(0, 1, 0));
-            }
+                if (kinds.ContainsKey(rows[z][x])) block(kinds[rows[z][x]], level.gameObject, x, 0, z);
 
         pHero hero = minion<pHero>("hero", 0, 1, 0);
 

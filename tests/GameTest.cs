@@ -49,17 +49,17 @@ public abstract class GameTest : IDisposable
         Engine.Run(2 / 60f);
     }
 
-    // A level of the given layout, its hero started (a tap returns the camera at once).
-    protected static pHero play(params string[] rows)
+    // A level of the given layout with an exit aside and the extra blocks, its hero started (a tap
+    // returns the camera at once).
+    protected static pHero play(string layout, params (Type kind, float x, float y, float z)[] blocks)
     {
-        open("T", () => Scenes.level(2, rows));
+        open("T", () =>
+        {
+            Scenes.level(2, (layout + ",,,E").Split(','));
+            foreach (var b in blocks) Scenes.block(b.kind, GameObject.Find("level"), b.x, b.y, b.z);
+        });
         run("tap");
         return pHero.HERO;
-    }
-
-    protected static void block<T>(float x, float y, float z) where T : pBlock
-    {
-        Scenes.block<T>(typeof(T).Name, GameObject.Find("level"), x, y, z, Color.white);
     }
 
     protected static void until(Func<bool> condition)

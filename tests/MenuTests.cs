@@ -210,7 +210,7 @@ public class MenuTests : GameTest
         for (int i = 0; i < 420 && !back; i++)
         {
             run("wait 0.0166667");
-            max = Mathf.Max(max, star.localScale.x);
+            max = System.Math.Max(max, star.localScale.x);
             back = max > 10 && star.localScale.x <= 1;
         }
         Assert.True(back);

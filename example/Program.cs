@@ -33,8 +33,10 @@ public static class Program
     {
         string[] a = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (a.Length == 0) return true;
-        float f(int i) { return float.Parse(a[i], CultureInfo.InvariantCulture); }
-        switch (a[0])
+        float f(int i) { return float.Parse(a[i], NumberStyles.Float, CultureInfo.InvariantCulture); }
+        bool bad = a.Length < (a[0] == "wait" ? 2 : a[0] == "swipe" || a[0] == "call" ? 3 : 0)
+            || (a[0] == "wait" || a[0] == "swipe") && a.Skip(1).Any(s => !float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out _));
+        switch (bad ? "" : a[0])
         {
             case "quit":
                 return false;
@@ -78,6 +80,12 @@ public static class Program
         if (mi == null)
         {
             Console.WriteLine("no " + target + "." + method);
+            return;
+        }
+        Button button = script.GetComponent<Button>();
+        if (button != null && !(button.enabled && button.interactable))
+        {
+            Console.WriteLine("button " + target + " is off");
             return;
         }
         object[] args = mi.GetParameters().Select((p, i) => i == 0 && arg != null

@@ -37,6 +37,8 @@ public class MapTests : GameTest
         Assert.True(find<pLevelIcon>("icon4").button.enabled);
         Assert.Equal("level5", locked.transform.parent.name);
         Assert.Equal(-8, GameObject.Find("ground").transform.position.x, 3);
+        run("call icon5 openLevel", "wait 0.5");
+        Assert.Equal("LOCATION", scene());
         run("call icon4 openLevel", "wait 0.5");
         Assert.Contains("sound mClick03", log);
         Assert.Equal("LEVEL01_04", scene());

@@ -88,10 +88,16 @@ public static class Program
             Console.WriteLine("button " + target + " is off");
             return;
         }
-        object[] args = mi.GetParameters().Select((p, i) => i == 0 && arg != null
-            ? Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
-        try { mi.Invoke(script, args); }
+        try
+        {
+            mi.Invoke(script, mi.GetParameters().Select((p, i) => i == 0 && arg != null
+                ? Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray());
+        }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is OverflowException)
+        {
+            Console.WriteLine("bad argument for " + target + "." + method);
+        }
     }
 
     static void look(string target)

@@ -126,6 +126,10 @@ public class pMedia : pObj
 			// up.
 			StartCoroutine(soundEnded(source, source.clip.length));
 		}
+		else
+		{
+			Destroy(source);
+		}
 	}
 
 	// Play awesome

@@ -266,10 +266,10 @@ public class pMinion : pObj {
             startSpin();
         }
 
-        // The floor block is only updated on ground with nothing in front, so magic fires once on
-        // entering a pMagic block rather than while blocked.
+        // The floor block is only updated on ground with nothing in front, and magic fires once on
+        // entering a pMagic block, when the floor block changes to it.
         if (isOnGround && lastFloorBlock0 && !lastFrontBlock) {
-            if (lastFloorBlock0 is pMagic) magic(lastFloorBlock0 as pMagic);
+            if (lastFloorBlock0 is pMagic && lastFloorBlock0 != lastFloorBlock) magic(lastFloorBlock0 as pMagic);
             lastFloorBlock = lastFloorBlock0;
         }
     }

@@ -173,6 +173,8 @@ public class LevelTests : GameTest
         hero = play("##M");
         until(() => hero.lastFloorBlock is pMagic);
         Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(pHard)));
+        run("wait 0.1");
+        Assert.NotNull(GameObject.Find("pMagic"));
 
         hero = play("#b");
         until(() => hero.isSpin);
